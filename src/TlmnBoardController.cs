@@ -649,7 +649,7 @@ public class TlmnBoardController : BaseBoardController
     public void onSortCardClick()
     {
         TlmnPlayerController my_player = (TlmnPlayerController)getPlayerById(Mine.Id);
-        my_player.onSortCards();
+        my_player.onSortCards(false);
         SoundController.play(SoundController.Instance.SortCard);
     }
 

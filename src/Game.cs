@@ -1,0 +1,4 @@
+public static class Game
+{
+    public const int MaxPlayerInBoard = 4;
+}
