@@ -30,8 +30,8 @@ public static class Program
         }));
         Step("Game starts", () => scene.Server(OperationCode.START_GAME, new Dictionary<byte, object>()));
         int[] my_cards = { 41, 0, 23, 3, 48, 9, 30, 14, 39, 16, 46, 25, 32 };
-        Step("Cards dealt", () => Turn(TlmnStatus.DEAL_CARDS, 3, my_cards));
-        Step("New round, my turn", () => Turn(TlmnStatus.NEW_ROUND, 2, 7, 3, 20));
+        Step("Cards dealt", () => scene.ServerTurn(TlmnStatus.DEAL_CARDS, 3, my_cards));
+        Step("New round, my turn", () => scene.ServerTurn(TlmnStatus.NEW_ROUND, 2, 7, 3, 20));
         Step("Sort my hand", () => Scene.Click(scene.Board.btnSortCards.GetComponent<UIButton>()));
         Step("Tap the 3 of spades, then the 3 of hearts: the pair is chosen", () =>
         {
@@ -39,15 +39,15 @@ public static class Program
             Scene.Click(scene.Seats[0].ListCardItems[3]);
         });
         Step("Play the pair", () => Scene.Click(scene.Board.btnGambleCards));
-        Step("The server lays my pair on the board", () => Turn(TlmnStatus.GAMBLE_CARD, 3, new[] { 0, 3 }, 4, 11, 2, (int)TlmnCardType.PAIR));
-        Step("Player 9's turn", () => Turn(TlmnStatus.CONTINUE_ROUND, 2, 9, 3, 20));
-        Step("Player 9 plays a pair of fives", () => Turn(TlmnStatus.GAMBLE_CARD, 3, new[] { 11, 8 }, 4, 11, 2, (int)TlmnCardType.PAIR));
-        Step("My turn: no pair beats the fives", () => Turn(TlmnStatus.CONTINUE_ROUND, 2, 7, 3, 20));
+        Step("The server lays my pair on the board", () => scene.ServerTurn(TlmnStatus.GAMBLE_CARD, 3, new[] { 0, 3 }, 4, 11, 2, (int)TlmnCardType.PAIR));
+        Step("Player 9's turn", () => scene.ServerTurn(TlmnStatus.CONTINUE_ROUND, 2, 9, 3, 20));
+        Step("Player 9 plays a pair of fives", () => scene.ServerTurn(TlmnStatus.GAMBLE_CARD, 3, new[] { 11, 8 }, 4, 11, 2, (int)TlmnCardType.PAIR));
+        Step("My turn: no pair beats the fives", () => scene.ServerTurn(TlmnStatus.CONTINUE_ROUND, 2, 7, 3, 20));
         Step("I skip", () => Scene.Click(scene.Board.btnSkipTurn));
-        Step("The server marks my skip", () => Turn(TlmnStatus.SKIP_TURN));
+        Step("The server marks my skip", () => scene.ServerTurn(TlmnStatus.SKIP_TURN));
         int[] hand3 = { 1, 5, 6, 12, 13, 17, 21, 26, 29, 34, 37, 42, 45 };
         int[] hand12 = { 2, 7, 10, 15, 18, 19, 22, 24, 27, 31, 33, 35, 36 };
-        Step("Game finished: player 9 wins", () => Turn(TlmnStatus.FINISHED,
+        Step("Game finished: player 9 wins", () => scene.ServerTurn(TlmnStatus.FINISHED,
             2, new[] { hand3, my_cards.Except(new[] { 0, 3 }).ToArray(), new[] { 4 }, hand12 },
             3, new int[0],
             4, new[] { false, false, true, false },
@@ -83,16 +83,6 @@ public static class Program
         Step("Gold tab", () => Scene.Click(scene.HistoryPlayerTX.TabGold));
         Step("Focus the Tai bet", () => scene.InputTai.gameObject.SendMessage("OnSelect"));
         Step("Focus the Xiu bet", () => scene.InputXiu.gameObject.SendMessage("OnSelect"));
-    }
-
-    private static void Turn(TlmnStatus type, params object[] keys_and_values)
-    {
-        var parameters = new Dictionary<byte, object> { { (byte)MessageKey.VALUE_TYPE, (int)type } };
-        for (int i = 0; i < keys_and_values.Length; i += 2)
-        {
-            parameters[(byte)(int)keys_and_values[i]] = keys_and_values[i + 1];
-        }
-        scene.Server(OperationCode.TURN, parameters);
     }
 
     /// <summary>

@@ -174,6 +174,19 @@ public class Scene
     }
 
     /// <summary>
+    /// A TURN message of the given type, with each event's numbered keys and their values.
+    /// </summary>
+    public void ServerTurn(TlmnStatus type, params object[] keys_and_values)
+    {
+        var parameters = new Dictionary<byte, object> { { (byte)MessageKey.VALUE_TYPE, (int)type } };
+        for (int i = 0; i < keys_and_values.Length; i += 2)
+        {
+            parameters[(byte)(int)keys_and_values[i]] = keys_and_values[i + 1];
+        }
+        Server(OperationCode.TURN, parameters);
+    }
+
+    /// <summary>
     /// A Tai Xiu answer of the given kind (key 103) for this scene's board.
     /// </summary>
     public void ServerMiniGame(int kind, object data, object extra = null)
