@@ -18,7 +18,7 @@ static class Table
     public static int[] Cards(string names)
     {
         string ranks = "3 4 5 6 7 8 9 10 J Q K A 2";
-        return names.Split(' ').Select(name => Array.IndexOf(ranks.Split(' '), name.Substring(0, name.Length - 1)) * 4 + "scdh".IndexOf(name[name.Length - 1])).ToArray();
+        return names.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(name => Array.IndexOf(ranks.Split(' '), name.Substring(0, name.Length - 1)) * 4 + "scdh".IndexOf(name[name.Length - 1])).ToArray();
     }
 
     public static List<CCard> Hand(string names)
