@@ -22,7 +22,7 @@ public static class Program
         scene = new Scene();
         screen = Screen();
 
-        // Tien Len: ids in server order; I am 7, so I sit at seat 0 and 9, 12, 3 follow.
+        // Tien Len: ids in server order; I am 7, so I sit at seat 0 and 3, 9, 12 follow.
         int[] ids = { 3, 7, 9, 12 };
         Step("Join the table", () => scene.Server(OperationCode.BOARD_INFOS, new Dictionary<byte, object>
         {

@@ -31,25 +31,29 @@ public class BaseBoardController : MonoBehaviour
     }
 
     /// <summary>
-    /// Seats the local player at 0 and the others after it, going on in server order; seats left
-    /// over are hidden. A player who is not among the ids only watches.
+    /// Seats the local player at 0 and the others after it, in server order; seats left over are
+    /// hidden. A player who is not among the ids only watches.
     /// </summary>
     public virtual void onBoardInfosResponse(OperationResponse operation_response)
     {
         init();
 
         ListPlayerIds = new List<int>((int[])operation_response.Parameters[(byte)BoardKey.PLAYER_IDS]);
-        int mine_index = ListPlayerIds.IndexOf(Mine.Id);
-        Mine.Status = mine_index < 0 ? PlayerStatus.VIEWING : PlayerStatus.WAITING;
+        List<int> seat_ids = ListPlayerIds.FindAll(id => id != Mine.Id);
+        Mine.Status = seat_ids.Count == ListPlayerIds.Count ? PlayerStatus.VIEWING : PlayerStatus.WAITING;
+        if (Mine.Status != PlayerStatus.VIEWING)
+        {
+            seat_ids.Insert(0, Mine.Id);
+        }
 
         for (int seat = 0; seat < ListPlayers.Count; seat++)
         {
             BasePlayerController player = ListPlayers[seat];
-            bool seated = seat < ListPlayerIds.Count;
+            bool seated = seat < seat_ids.Count;
             player.gameObject.SetActive(seated);
             if (!seated) continue;
 
-            player.Id = ListPlayerIds[(System.Math.Max(mine_index, 0) + seat) % ListPlayerIds.Count];
+            player.Id = seat_ids[seat];
             player.setStatus(PlayerStatus.WAITING);
         }
     }

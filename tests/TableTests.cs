@@ -32,12 +32,13 @@ public class TableTests
     {
         Scene scene = Snapshot("3s 4h 6d 8c 9s 10h Qd Kc 2h", "5s");
 
-        Assert.Equal(new[] { 7, 9, 12, 3 }, scene.Seats.Select(seat => seat.Id));
+        Assert.Equal(new[] { 7, 3, 9, 12 }, scene.Seats.Select(seat => seat.Id));
         Assert.All(scene.Seats, seat => Assert.Equal(13, seat.ListCardItems.Count));
         Assert.Equal("3s 4h 6d 8c 9s 10h Qd Kc 2h", Table.Sprites(scene.Seats[0].ListCardItems));
-        Assert.Equal("10", scene.Seats[3].lblRemainCards.text);
-        Assert.True(scene.Seats[3].RemainCardsArea.activeSelf);
-        Assert.Equal("Nhất", scene.Seats[2].EndGameEffect.GetComponentInChildren<UILabel>().text);
+        Assert.Equal("10", scene.Seats[1].lblRemainCards.text);
+        Assert.True(scene.Seats[1].RemainCardsArea.activeSelf);
+        Assert.False(scene.Seats[3].RemainCardsArea.activeSelf);
+        Assert.Equal("Nhất", scene.Seats[3].EndGameEffect.GetComponentInChildren<UILabel>().text);
         Assert.Equal("5s", Table.Sprites(scene.Board.BoardCardItems));
         Assert.Equal("15", scene.Seats[0].lblTimer.text);
         Assert.True(scene.Seats[0].lblTimer.gameObject.activeSelf);
