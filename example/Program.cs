@@ -65,11 +65,7 @@ public static class Program
         Step("Tai Xiu results pushed", () => scene.ServerMiniGame(450, rounds, new[] { 12, 9, 15, 7, 11, 10, 4, 17 }));
         Step("Open the third round", () => Scene.Click(scene.Phiens.listResultPhien[2]));
         Step("The round's detail arrives", () => scene.ServerMiniGame(448, Detail(rounds[2], BetType.NONE, 2, 3)));
-        Step("Scroll the Tai bets to the end", () =>
-        {
-            scene.ChiTietPhien.scrollBarTai.value = 1;
-            scene.ChiTietPhien.loadAddTai();
-        });
+        Step("Scroll the Tai bets to the end", () => scene.ChiTietPhien.scrollBarTai.value = 1);
         Step("The next page of Tai bets arrives", () => scene.ServerMiniGame(448, Detail(rounds[2], BetType.TAI, 1, 3)));
         Step("Next round", () => Scene.Click(scene.ChiTietPhien.btNext));
         Step("Its detail arrives", () => scene.ServerMiniGame(448, Detail(rounds[3], BetType.NONE, 1, 1)));
@@ -81,6 +77,7 @@ public static class Program
             new object[] { 1002L, "19:59", (int)BetType.XIU, 20000L, 5000L, 0L }
         }));
         Step("Gold tab", () => Scene.Click(scene.HistoryPlayerTX.TabGold));
+        Step("Close my history", () => Scene.Click(scene.BtnCloseHistory));
         Step("Focus the Tai bet", () => scene.InputTai.gameObject.SendMessage("OnSelect"));
         Step("Focus the Xiu bet", () => scene.InputXiu.gameObject.SendMessage("OnSelect"));
     }

@@ -26,6 +26,7 @@ public class Scene
     public readonly ChiTietPhien ChiTietPhien;
     public readonly HistoryPlayerTX HistoryPlayerTX;
     public readonly UIButton BtnHistory;
+    public readonly UIButton BtnCloseHistory;
 
     public Scene(bool tournament = false)
     {
@@ -134,6 +135,8 @@ public class Scene
         ChiTietPhien.subViewXiu = Make("ViewXiu", detail);
         ChiTietPhien.scrollBarTai = Add<UIScrollBar>("ScrollTai", detail);
         ChiTietPhien.scrollBarXiu = Add<UIScrollBar>("ScrollXiu", detail);
+        EventDelegate.Set(ChiTietPhien.scrollBarTai.onChange, ChiTietPhien.loadAddTai);
+        EventDelegate.Set(ChiTietPhien.scrollBarXiu.onChange, ChiTietPhien.loadAddXiu);
         ChiTietPhien.btClose = MakeButton("BtClose", detail, null);
         ChiTietPhien.btNext = MakeButton("BtNext", detail, null);
         ChiTietPhien.btBack = MakeButton("BtBack", detail, null);
@@ -150,6 +153,7 @@ public class Scene
         HistoryPlayerTX.gameObject.SetActive(false);
         HistoryPlayerTX.TabZen = MakeButton("TabZen", HistoryPlayerTX.gameObject, HistoryPlayerTX.TabZenClick);
         HistoryPlayerTX.TabGold = MakeButton("TabGold", HistoryPlayerTX.gameObject, HistoryPlayerTX.TabGoldClick);
+        BtnCloseHistory = MakeButton("BtClose", HistoryPlayerTX.gameObject, HistoryPlayerTX.onCloseHistory);
         HistoryPlayerTX.scrollviewHistory = Make("Rows", HistoryPlayerTX.gameObject);
         HistoryPlayerTX.listItemHistory = new List<itemHistoryPlayer>();
         HistoryPlayerTX.itemHistory = MakeHistoryRow();

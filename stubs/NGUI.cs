@@ -63,7 +63,20 @@ public class UIGrid : MonoBehaviour
 
 public class UIScrollBar : MonoBehaviour
 {
-    public float value;
+    private float current;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    /// <summary>A new value, dragged or set, runs the onChange list once it is held.</summary>
+    public float value
+    {
+        get { return current; }
+        set
+        {
+            if (current == value) return;
+            current = value;
+            EventDelegate.Execute(onChange);
+        }
+    }
 
     public void Set(float value) { this.value = value; }
 }

@@ -25,13 +25,13 @@ public class TaiXiuTests
     }
 
     /// <summary>
-    /// Round 1003's detail: tai_rows Tai bets of num_bet_tai, one Xiu bet of one.
+    /// Round 1003's detail: tai_rows Tai bets of num_bet_tai, one Xiu bet of num_bet_xiu.
     /// </summary>
-    private static object[] Detail(BetType page, int tai_rows, int num_bet_tai)
+    private static object[] Detail(BetType page, int tai_rows, int num_bet_tai, int num_bet_xiu = 1)
     {
         object[] tai = Enumerable.Range(0, tai_rows).Select(i => (object)new object[] { "20:00", "tai" + i, 0L, 1000L }).ToArray();
         object[] xiu = { new object[] { "20:01", "xiu", 200L, 500L } };
-        return new object[] { 1003L, 4, 5, 6, "13/12/2026", (int)TypeMoney.Zen, 1000000L, 500L, 234567L, 200L, tai, xiu, num_bet_tai, 1, (int)page };
+        return new object[] { 1003L, 4, 5, 6, "13/12/2026", (int)TypeMoney.Zen, 1000000L, 500L, 234567L, 200L, tai, xiu, num_bet_tai, num_bet_xiu, (int)page };
     }
 
     private static Dictionary<byte, object> LastSent(Scene scene)
@@ -114,9 +114,8 @@ public class TaiXiuTests
         Scene scene = Pushed();
         Scene.Click(scene.Phiens.listResultPhien[2]);
         scene.ServerMiniGame(DETAIL, Detail(BetType.NONE, 2, 3));
-        scene.ChiTietPhien.scrollBarTai.value = 1;
 
-        scene.ChiTietPhien.loadAddTai();
+        scene.ChiTietPhien.scrollBarTai.value = 1;
 
         Dictionary<byte, object> sent = LastSent(scene);
         Assert.Equal((BetType.TAI, 2L), ((BetType)sent[4], (long)sent[3]));
@@ -129,16 +128,34 @@ public class TaiXiuTests
     {
         Scene scene = Pushed();
         Scene.Click(scene.Phiens.listResultPhien[2]);
-        scene.ChiTietPhien.scrollBarTai.value = 1;
         scene.ChiTietPhien.numBetTai = 5;
 
-        scene.ChiTietPhien.loadAddTai();
+        scene.ChiTietPhien.scrollBarTai.value = 1;
         Assert.Single(scene.Sent);
 
         scene.ServerMiniGame(DETAIL, Detail(BetType.NONE, 2, 2));
         scene.ChiTietPhien.scrollBarTai.value = 1;
-        scene.ChiTietPhien.loadAddTai();
         Assert.Single(scene.Sent);
+    }
+
+    [Fact]
+    public void TheXiuBetsArePagedOnlyWhenScrolledToTheEnd()
+    {
+        Scene scene = Pushed();
+        Scene.Click(scene.Phiens.listResultPhien[2]);
+        scene.ServerMiniGame(DETAIL, Detail(BetType.NONE, 2, 2, 3));
+
+        scene.ChiTietPhien.scrollBarXiu.value = 0.5f;
+        Assert.Single(scene.Sent);
+        scene.ChiTietPhien.scrollBarXiu.value = 1;
+        Dictionary<byte, object> sent = LastSent(scene);
+        Assert.Equal((DETAIL, BetType.XIU, 1L), ((int)sent[103], (BetType)sent[4], (long)sent[3]));
+
+        // Still one Xiu bet short and at the end: closing moves the bar back to 0, which asks for
+        // nothing.
+        scene.ServerMiniGame(DETAIL, Detail(BetType.XIU, 0, 2, 3));
+        Scene.Click(scene.ChiTietPhien.btClose);
+        Assert.Equal(2, scene.Sent.Count);
     }
 
     [Fact]
@@ -201,6 +218,9 @@ public class TaiXiuTests
         Assert.False(scene.HistoryPlayerTX.TabZen.isEnabled);
         Assert.True(scene.HistoryPlayerTX.TabGold.isEnabled);
         Assert.All(rows, row => Assert.False(row.gameObject.activeSelf));
+
+        Scene.Click(scene.BtnCloseHistory);
+        Assert.False(scene.HistoryPlayerTX.gameObject.activeSelf);
     }
 
     [Fact]
