@@ -77,7 +77,8 @@ public enum BoardKey : byte
     TURN_TIME,
     MY_CARDS,
     GAMBLED_USER_ID,
-    GAMBLED_CARD_VALUES
+    GAMBLED_CARD_VALUES,
+    EMPTY_CARD_RANKS
 }
 
 /// <summary>

@@ -12,8 +12,8 @@ using ExitGames.Client.Photon;
 public class TlmnBoardController : BaseBoardController
 {
     /// <summary>
-    /// Size of a full hand. Dealing, the other players' remaining-card count and the end-of-round
-    /// full-hand check all assume exactly this many cards.
+    /// Size of a full hand. Dealing, the other players' remaining-card count after a deal and the
+    /// end-of-round full-hand check all assume exactly this many cards.
     /// </summary>
     private const int DEFAULT_NUMBER_CARD = 13;
     // Public variables
@@ -98,8 +98,8 @@ public class TlmnBoardController : BaseBoardController
         {
             ListCardsArea.SetActive(true);
 
-            int[] numCardsLeft = (int[])operation_response.Parameters[(byte)BoardKey.LIST_USER_IDS];
-            int[] emptyCardRanks = (int[])operation_response.Parameters[(byte)BoardKey.NUM_CARDS_LEFT];
+            int[] numCardsLeft = (int[])operation_response.Parameters[(byte)BoardKey.NUM_CARDS_LEFT];
+            int[] emptyCardRanks = (int[])operation_response.Parameters[(byte)BoardKey.EMPTY_CARD_RANKS];
             int turn_user_id = (int)operation_response.Parameters[(byte)BoardKey.TURN_USER_ID];
             int remain_time = (int)operation_response.Parameters[(byte)BoardKey.TURN_TIME];
 
@@ -765,8 +765,8 @@ public class TlmnBoardController : BaseBoardController
                     this.BoardCardItems.Add(card_c);
                 }
 
-                // For example, 13 − 5 used = 8 cards left on the counter.
-                this.TurnPlayer.RemainCard = DEFAULT_NUMBER_CARD - this.TurnPlayer.CardsUsedCount;
+                // For example, 10 left less 2 played = 8 cards left on the counter.
+                this.TurnPlayer.RemainCard -= card_values.Length;
                 this.TurnPlayer.setRemainCards(true);
             }
             SoundController.play(SoundController.Instance.DealCard);

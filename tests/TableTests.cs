@@ -16,8 +16,9 @@ public class TableTests
         {
             { (byte)BoardKey.PLAYER_IDS, new[] { 3, 7, 9, 12 } },
             { (byte)BoardKey.SUB_STATUS, (int)TlmnStatus.GAMBLE_CARD },
-            { (byte)BoardKey.LIST_USER_IDS, new[] { 10, my_cards.Split(' ').Length, 11, 0 } },
-            { (byte)BoardKey.NUM_CARDS_LEFT, new[] { 0, 0, 0, 0 } },
+            { (byte)BoardKey.LIST_USER_IDS, new[] { 3, 7, 9, 12 } },
+            { (byte)BoardKey.NUM_CARDS_LEFT, new[] { 10, my_cards.Split(' ').Length, 11, 0 } },
+            { (byte)BoardKey.EMPTY_CARD_RANKS, new[] { 0, 0, 0, 0 } },
             { (byte)BoardKey.TURN_USER_ID, Scene.MyId },
             { (byte)BoardKey.TURN_TIME, 15 },
             { (byte)BoardKey.MY_CARDS, Table.Cards(my_cards) },
@@ -44,6 +45,11 @@ public class TableTests
         Assert.True(scene.Seats[0].lblTimer.gameObject.activeSelf);
         Assert.True(scene.Board.btnGambleCards.gameObject.activeSelf && scene.Board.btnGambleCards.isEnabled);
         Assert.True(scene.Board.btnSkipTurn.gameObject.activeSelf);
+
+        // Player 3 had 10 left and plays one more.
+        scene.ServerTurn(TlmnStatus.CONTINUE_ROUND, 2, 3, 3, 20);
+        Table.Played(scene, "6s", 9);
+        Assert.Equal("9", scene.Seats[1].lblRemainCards.text);
 
         // All my cards below the five: the play button stays disabled.
         Assert.False(Snapshot("3s 4h 3h", "5s").Board.btnGambleCards.isEnabled);
