@@ -214,7 +214,7 @@ public class TlmnBoardController : BaseBoardController
             this.doStartTurnTimer(null, 0);
             if (SubStatus == TlmnStatus.GAMBLE_CARD)
             {
-                this.doStartTurnTimer(this.TurnPlayer, (float)remain_time);
+                this.doStartTurnTimer(this.TurnPlayer, remain_time);
             }
 
             if (TurnPlayer.Id == Mine.Id)
@@ -225,7 +225,7 @@ public class TlmnBoardController : BaseBoardController
                 // The play button is enabled only if the hand holds some combination that can beat
                 // the cards on the board.
                 bool enable = TlmnRule.getCardsCanGamble(this.BoardCards, TurnPlayer.ListCards) != null;
-                this.btnGambleCards.gameObject.GetComponent<UIButton>().isEnabled = enable;
+                this.btnGambleCards.isEnabled = enable;
             }
 
             // Sort cards button with mine is player
@@ -294,7 +294,7 @@ public class TlmnBoardController : BaseBoardController
         // Action buttons are hidden on every event. Branches that hand the turn to the local
         // player show them again.
         this.btnGambleCards.gameObject.SetActive(false);
-        this.btnGambleCards.GetComponent<UIButton>().isEnabled = true;
+        this.btnGambleCards.isEnabled = true;
         this.btnSkipTurn.gameObject.SetActive(false);
         if (type == TlmnStatus.DEAL_CARDS)
         {
@@ -358,7 +358,7 @@ public class TlmnBoardController : BaseBoardController
             int turn_user_id = (int)operation_response.Parameters[(byte)2];
             int remain_time = (int)operation_response.Parameters[(byte)3];
             this.TurnPlayer = (TlmnPlayerController)getPlayerById(turn_user_id);
-            this.doStartTurnTimer(this.TurnPlayer, (float)remain_time);
+            this.doStartTurnTimer(this.TurnPlayer, remain_time);
 
             // Earlier plays are dimmed and turned face down rather than removed.
             foreach (CardItemController card in BoardCardItems)
@@ -371,7 +371,7 @@ public class TlmnBoardController : BaseBoardController
 
             for (int i = 0; i < ListPlayerIds.Count; ++i)
             {
-                BasePlayerController player = (BasePlayerController)getPlayerByIndex(i);
+                BasePlayerController player = getPlayerByIndex(i);
                 player.iconSkipTurn.SetActive(false);
             }
 
@@ -407,7 +407,7 @@ public class TlmnBoardController : BaseBoardController
             int turn_user_id = (int)operation_response.Parameters[(byte)2];
             int remain_time = (int)operation_response.Parameters[(byte)3];
             this.TurnPlayer = (TlmnPlayerController)getPlayerById(turn_user_id);
-            this.doStartTurnTimer(this.TurnPlayer, (float)remain_time);
+            this.doStartTurnTimer(this.TurnPlayer, remain_time);
 
             if (TurnPlayer.Id == Mine.Id)
             {
@@ -415,7 +415,7 @@ public class TlmnBoardController : BaseBoardController
                 this.btnSkipTurn.gameObject.SetActive(true);
 
                 bool enable = TlmnRule.getCardsCanGamble(this.BoardCards, TurnPlayer.ListCards) != null;
-                this.btnGambleCards.gameObject.GetComponent<UIButton>().isEnabled = enable;
+                this.btnGambleCards.isEnabled = enable;
             }
         }
         else if (type == TlmnStatus.SKIP_TURN)
@@ -427,12 +427,12 @@ public class TlmnBoardController : BaseBoardController
         {
             int player_id = (int)operation_response.Parameters[(byte)2];
             int empty_card_rank = (int)operation_response.Parameters[(byte)3];
-            bool is_gamble_all_card_bool = (bool)operation_response.Parameters[(byte)4];
+            bool cant_gamble_any_card = (bool)operation_response.Parameters[(byte)4];
             // The finishing player may not be the current TurnPlayer. TurnPlayer is switched to
             // them so their timer stops.
             TurnPlayer = (TlmnPlayerController)getPlayerById(player_id);
             TurnPlayer.stopTimer();
-            TurnPlayer.onEmptyCard(empty_card_rank, is_gamble_all_card_bool);
+            TurnPlayer.onEmptyCard(empty_card_rank, cant_gamble_any_card);
             if (TurnPlayer.Id == Mine.Id)
             {
                 this.btnSortCards.SetActive(false);
@@ -552,7 +552,7 @@ public class TlmnBoardController : BaseBoardController
                 int card_index = i;
                 for (int j = 0; j < ListPlayerIds.Count; ++j)
                 {
-                    BasePlayerController player = (BasePlayerController)getPlayerByIndex(j);
+                    BasePlayerController player = getPlayerByIndex(j);
                     CardItemController card_item = player.ListCardItems[i];
 					card_item.init();
                     Vector3 position = player.CardsArea.transform.position;
@@ -716,9 +716,9 @@ public class TlmnBoardController : BaseBoardController
                 {
                     // Values not found in the hand are skipped, so only cards the local player
                     // really holds reach the board.
-                    CCard cardOfCplayer = cards_card_player.FirstOrDefault(c => c.Value == value);
-                    if (cardOfCplayer != null) {
-                        this.BoardCards.Add(cardOfCplayer);
+                    CCard card_of_player = cards_card_player.FirstOrDefault(c => c.Value == value);
+                    if (card_of_player != null) {
+                        this.BoardCards.Add(card_of_player);
                     }
                 }
                 Utils.Sort(ref this.BoardCards, (card => { return card.Value; }), Utils.Dir.ASCENDING);
