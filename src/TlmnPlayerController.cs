@@ -159,11 +159,11 @@ public class TlmnPlayerController : BasePlayerController
     private void doSelectGambleCards(List<CCard> can_gamble_cards)
     {
         this.doUnSelectAllCards(can_gamble_cards);
-        foreach (var can_gameble_card in can_gamble_cards)
+        foreach (var can_gamble_card in can_gamble_cards)
         {
             // Takes the first hand card with this value, so suggested cards must carry values
             // present in ListCards.
-            var c = this.ListCards.FirstOrDefault(_c => _c.Value == can_gameble_card.Value);
+            var c = this.ListCards.FirstOrDefault(_c => _c.Value == can_gamble_card.Value);
             c.Selected = true;
             var card_item = ListCardItems[c.Index];
             card_item.onSelectCard(true);
@@ -254,7 +254,6 @@ public class TlmnPlayerController : BasePlayerController
         try
         {
             int depth = 0;
-            var sortedCardValue = card_values;
             var card_area_position = CardsArea.transform.position;
             var gap = GameConfigs.CardOnBoardOffset2;
             
@@ -263,19 +262,18 @@ public class TlmnPlayerController : BasePlayerController
             // x minus 3 times gap.x. Other positions start at CardsArea.
             if (client_position == 1)
             {
-                var card_area_position2 = CardsArea.transform.position;
-                card_area_position = new Vector3(card_area_position2.x - (gap.x * sortedCardValue.Length), card_area_position2.y, card_area_position.z);
+                card_area_position = new Vector3(card_area_position.x - (gap.x * card_values.Length), card_area_position.y, card_area_position.z);
             }
             else if (client_position == 2)
             {
                 var card_area_position2 = CardsArea2.transform.position;
-                var half_card = (int)sortedCardValue.Length / 2;
+                var half_card = card_values.Length / 2;
                 card_area_position = new Vector3(card_area_position2.x - (gap.x * half_card), card_area_position2.y, card_area_position.z);
             }
 
-            for (int i = 0; i < sortedCardValue.Length; i++)
+            for (int i = 0; i < card_values.Length; i++)
             {
-                var card = new CCard(this.GameId, sortedCardValue[i], i);
+                var card = new CCard(this.GameId, card_values[i], i);
 
                 // CardsUsedCount keeps advancing across calls, so views are taken from where
                 // earlier calls stopped.
