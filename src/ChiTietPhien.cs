@@ -143,7 +143,7 @@ public class ChiTietPhien : MonoBehaviour
         phienid.text = valuePhienId.ToString();
         Dictionary<byte, object> parameters = new Dictionary<byte, object>();
         parameters[102] = TaiXiuBoardController.Code;
-        parameters[103] = 448;
+        parameters[103] = TaiXiuBoardController.CHI_TIET_PHIEN;
         parameters[1] = type;
         parameters[2] = curentIndex;
         parameters[4] = bet_type;
@@ -274,7 +274,7 @@ public class ChiTietPhien : MonoBehaviour
         if (bet_type == BetType.NONE) {
             ResetChiTietPhien ();
         }
-        if (data != null && data != null) {
+        if (data != null) {
             
             valuePhienId = (long) data [0];
             phienid.text = valuePhienId.ToString ();

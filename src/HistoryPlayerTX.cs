@@ -25,7 +25,7 @@ public class HistoryPlayerTX : MonoBehaviour
         
         MiniGameManager.SendMessage(new Dictionary<byte, object>() {
             {102, TaiXiuBoardController.Code},
-            {103, 451},
+            {103, TaiXiuBoardController.HISTORY_PLAYER},
             {1, type},
             {2, Mine.Id}
         });
@@ -87,9 +87,9 @@ public class HistoryPlayerTX : MonoBehaviour
     public void ShowHistory(object[][] dataHistory)
     {
         gameObject.SetActive(true);
-        float getSpacingTop = 0;
-        float getTopStart = 195;
-        float getItemSpacingTop = 60;
+        float spacingTop = 0;
+        float topStart = 195;
+        float itemSpacingTop = 60;
 
         for (int i = 0; i < listItemHistory.Count; i++)
         {
@@ -115,7 +115,7 @@ public class HistoryPlayerTX : MonoBehaviour
                     GameObject GobjNew = (GameObject)Instantiate(itemHistory);
                     GobjNew.transform.parent = scrollviewHistory.transform;
                     GobjNew.transform.localScale = Vector3.one;
-                    GobjNew.transform.localPosition = new Vector3(0, getTopStart - i * (getItemSpacingTop + getSpacingTop), 0);
+                    GobjNew.transform.localPosition = new Vector3(0, topStart - i * (itemSpacingTop + spacingTop), 0);
                     itemHistoryPlayer item = GobjNew.GetComponent<itemHistoryPlayer>();
                     listItemHistory.Add(item);
                     if (i % 2 != 0) {

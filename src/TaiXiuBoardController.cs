@@ -9,8 +9,8 @@ public class TaiXiuBoardController : MonoBehaviour
 {
     // The push of the latest rounds' results and the 100-round history.
     private const int RESULT_PHIENS = 450;
-    private const int CHI_TIET_PHIEN = 448;
-    private const int HISTORY_PLAYER = 451;
+    public const int CHI_TIET_PHIEN = 448;
+    public const int HISTORY_PLAYER = 451;
 
     public GameCode GameCode = GameCode.TAI_XIU;
     public int Code;
